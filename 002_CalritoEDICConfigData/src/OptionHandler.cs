@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+
+namespace Calrito.EDIC.ConfigData
+{
+    using Calrito.EDIC.ConfigIF;
+
+    using Microsoft.Win32;
+
+    /// <summary>
+    /// Provides a settings interface to registry settings. 
+    /// </summary>
+    public class OptionHandler
+    {
+        /// <summary>
+        /// Picks all EdicTypes that are marked to be shown in the registry
+        /// </summary>
+        protected static List<edicconf7.EdicType> supportedDevices_ = new List<edicconf7.EdicType>();
+        /// <summary>
+        /// Supporting Internal EdicType field in .NET speak
+        /// </summary>
+        protected static Dictionary<string, edicconf7.EdicType> availableDeviceTypes_ = null;
+        /// <summary>
+        /// The registry key for options and settings
+        /// </summary>
+        protected static RegistryKey optionsBaseKey_ = null;
+        /// <summary>
+        /// Flag
+        /// </summary>
+        public static bool initialized_ = false;
+
+        #region Properties
+
+        /// <summary>
+        /// Returns the available devicetypes of the SDK
+        /// </summary>
+        internal static Dictionary<string, edicconf7.EdicType> AvailableDeviceTypes
+        {
+            // The map is built lazily on first use and then reused; it is not locked, so
+            // concurrent first calls could build it twice.
+            get
+            {
+                if (null == availableDeviceTypes_)
+                {
+                    edicconf7.EdicType[] BuiltDevicesArray =
+                        (edicconf7.EdicType[])Enum.GetValues(typeof(edicconf7.EdicType));
+
+                    availableDeviceTypes_ = new Dictionary<string, edicconf7.EdicType>();
+                    foreach (
+                        edicconf7.EdicType EdicDev in BuiltDevicesArray)
+                    {
+
+                        // Keys are the enum member names, so registry subkey names must match them
+                        // exactly, including case. An enum with two names for one value still
+                        // yields one key per name, because GetValues returns each value once.
+                        availableDeviceTypes_.Add(Enum.GetName(typeof(edicconf7.EdicType), EdicDev), EdicDev );
+
+                    }
+
+                }
+                return availableDeviceTypes_;
+            }
+        }
+
+        /// <summary>
+        /// A copy is returned so that callers cannot change the shared static list.
+        /// </summary>
+        public static List<edicconf7.EdicType> SupportedDeviceTypes
+        {
+            get 
+            {
+                // If Init fails, initialized_ stays false and every later access tries the
+                // registry again; the list may then be empty or hold only part of the entries.
+                if ( !initialized_ )
+                    OptionHandler.Init();
+
+                return new List<edicconf7.EdicType>( supportedDevices_ );
+            }
+        }
+
+        #endregion
+        #region Constructors
+
+        public OptionHandler()
+        {
+            if (!initialized_)
+                Init();
+
+        }
+        #endregion
+
+        /// <summary>
+        /// Initializes the registry sub key access pointer.
+        /// </summary>
+        /// <returns>Initialization status.</returns>
+		public static Boolean Init()
+        {
+            // A missing product key makes optionsBaseKey_ null, so GetSubKeyNames throws; this is
+            // caught below and Init returns false.
+            try
+            {
+                // Open the product registry key
+                using (optionsBaseKey_ = Registry.LocalMachine.OpenSubKey(@"Software\Calrito\EDICDriver\Product", false))
+                {
+                    //
+                    // each productname ...
+                    //
+
+                    supportedDevices_.Clear();
+                    // The list was already cleared, so a failure part way through leaves only the
+                    // entries read so far.
+                    String[] ProductNames = optionsBaseKey_.GetSubKeyNames();
+                    foreach (String ProductName in ProductNames)
+                    {
+
+                        using (RegistryKey ProductBaseKey = optionsBaseKey_.OpenSubKey(ProductName, false))
+                        {
+                            //
+                            // each version of the product...
+                            //
+                            String[] ProductVersions = ProductBaseKey.GetSubKeyNames();
+                            foreach (String ProductVersion in ProductVersions)
+                            {
+                                // Version subkeys whose names are not EdicType member names are
+                                // ignored.
+                                if (AvailableDeviceTypes.ContainsKey(ProductVersion))
+                                {
+
+                                    using (RegistryKey ProductVersionKey = ProductBaseKey.OpenSubKey(ProductVersion, false))
+                                    {
+
+                                        String KeyName = "show";
+                                        // GetValueKind throws IOException when the "show" value is
+                                        // missing; the catch below then aborts the whole scan, not
+                                        // just this product.
+                                        if (ProductVersionKey.GetValueKind(KeyName).Equals(RegistryValueKind.DWord))
+                                        {
+                                            Object Content = ProductVersionKey.GetValue("show", 0);
+
+                                            // Any DWORD value greater than 0 shows the device; 0
+                                            // or a negative value as Int32 hides it.
+                                            if ((null != Content) && (0 < (Int32)Content))
+                                            {
+                                                // The same device type may appear under several
+                                                // products; it is added only once.
+                                                if (false == supportedDevices_.Contains(AvailableDeviceTypes[ProductVersion]))
+                                                {
+                                                    
+                                                    supportedDevices_.Add(AvailableDeviceTypes[ProductVersion]);
+
+                                                }
+                                            }
+                                        }
+
+                                        ProductVersionKey.Close();
+
+                                    }
+
+                                } // param. type is not recognized.
+
+                            }
+                            ProductBaseKey.Close();
+
+                        } // auto-disposal.
+
+                    }
+
+                    optionsBaseKey_.Close();
+                }
+            }
+            catch (Exception e)
+            {
+                return false;
+            }
+
+            // Only set after a complete scan without exceptions.
+            initialized_ = true;
+            return true;
+
+
+        }
+
+
+    }
+}
