@@ -1,6 +1,6 @@
 using System;
 using System.Timers ;
-using Calrito.EDIC.ConfigIF.edicconf7;
+using static Calrito.EDIC.ConfigIF.edicconf7;
 
 namespace Calrito.EDIC.ConfigData
 {

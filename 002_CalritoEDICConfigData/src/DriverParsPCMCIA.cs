@@ -1,7 +1,8 @@
 using System;
 using System.Timers ;
 using System.Reflection;
-using Calrito.EDIC.ConfigIF.edicconf7;
+using Calrito.EDIC.ConfigIF;
+using static Calrito.EDIC.ConfigIF.edicconf7;
 
 namespace Calrito.EDIC.ConfigData
 {

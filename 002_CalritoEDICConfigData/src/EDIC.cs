@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Calrito.EDIC.ConfigIF.edicconf7;
+using Calrito.EDIC.ConfigIF;
+using static Calrito.EDIC.ConfigIF.edicconf7;
 
 namespace Calrito.EDIC.ConfigData
 {

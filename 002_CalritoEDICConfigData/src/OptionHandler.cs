@@ -45,13 +45,13 @@ namespace Calrito.EDIC.ConfigData
                     edicconf7.EdicType[] BuiltDevicesArray =
                         (edicconf7.EdicType[])Enum.GetValues(typeof(edicconf7.EdicType));
 
-                    availableDeviceTypes_ = new Dictionary<string, edicconf7.EdicType>();
+                    availableDeviceTypes_ = new Dictionary<string, edicconf7.EdicType>(StringComparer.OrdinalIgnoreCase);
                     foreach (
                         edicconf7.EdicType EdicDev in BuiltDevicesArray)
                     {
 
-                        // Keys are the enum member names, so registry subkey names must match them
-                        // exactly, including case. An enum with two names for one value still
+                        // Keys are the enum member names, matched regardless of case as registry
+                        // key names are. An enum with two names for one value still
                         // yields one key per name, because GetValues returns each value once.
                         availableDeviceTypes_.Add(Enum.GetName(typeof(edicconf7.EdicType), EdicDev), EdicDev );
 
