@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Calrito.EDIC.ConfigCtls;
 using Calrito.EDIC.ConfigData;
-using Calrito.EDIC.ConfigIF.edicconf7;
+using static Calrito.EDIC.ConfigIF.edicconf7;
 
 namespace Calrito.EDIC.ConfigMan
 {

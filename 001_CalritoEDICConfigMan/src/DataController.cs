@@ -4,7 +4,8 @@ using System.Windows.Forms;
 using Calrito.EDIC.ConfigCtls;
 using Calrito.EDIC.ConfigCtls.ConnectionDialogs;
 using Calrito.EDIC.ConfigData;
-using Calrito.EDIC.ConfigIF.edicconf7;
+using Calrito.EDIC.ConfigIF;
+using static Calrito.EDIC.ConfigIF.edicconf7;
 using System.Threading;
 
 namespace Calrito.EDIC.ConfigMan
@@ -110,7 +111,7 @@ namespace Calrito.EDIC.ConfigMan
       }
     }
 
-    public EDIC SelectedEdic;
+    public ConfigData.EDIC SelectedEdic;
     public string DriverInformation
     {
       get
@@ -228,7 +229,7 @@ namespace Calrito.EDIC.ConfigMan
     /// <summary>
     /// DetailControl must be set. The flag and timeout handling match ApplyChanges.
     /// </summary>
-    internal bool ResetDevice(EDIC Edic)
+    internal bool ResetDevice(ConfigData.EDIC Edic)
     {
       bool result = false;
 
@@ -338,7 +339,7 @@ namespace Calrito.EDIC.ConfigMan
                       "Removing a Bluetooth connetion", MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
 
-    protected void RemoveHostConnectionAndNotifyUser(EDIC edic)
+    protected void RemoveHostConnectionAndNotifyUser(ConfigData.EDIC edic)
     {
       // Delete starts a queued operation and Continue advances it until it returns a zero handle.
       // Cancelling ends the loop quietly. Each failed step shows the message and the loop carries
@@ -358,7 +359,7 @@ namespace Calrito.EDIC.ConfigMan
     }
 
 
-    protected void AddNewEdic(EDIC Edic, HostConType HostConnType)
+    protected void AddNewEdic(ConfigData.EDIC Edic, HostConType HostConnType)
     {
       BluetoothDeviceForm bluetoothForm;
       WLANWizardForm wlanForm;

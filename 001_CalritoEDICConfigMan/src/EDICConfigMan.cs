@@ -5,7 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using System.Resources;
-using Calrito.EDIC.ConfigIF.edicconf7;
+using static Calrito.EDIC.ConfigIF.edicconf7;
 using Calrito.EDIC.ConfigCtls;
 using Calrito.EDIC.ConfigData;
 
