@@ -30,12 +30,18 @@ comport COM1
 comport COM5 edic=EDICblue serial=100200301
 ";
 
-        public static ConfigurationData Load(string data = Sample)
+        /// <summary>Points the stand-in at new data; it loads them when it is next initialized.</summary>
+        public static void Write(string data = Sample)
         {
             string file = Path.Combine(Path.GetTempPath(), "edicconf7-test-data.txt");
             File.WriteAllText(file, data);
             Environment.SetEnvironmentVariable("EDICCONF7_DATA", file);
             Calrito.EDIC.ConfigIF.edicconf7.End();
+        }
+
+        public static ConfigurationData Load(string data = Sample)
+        {
+            Write(data);
             ConfigurationData config = new ConfigurationData();
             config.Initialize();
             return config;

@@ -230,10 +230,12 @@ namespace Calrito.EDIC.ConfigCtls
         {
             HardwareParameter read = edic_.HasHardwareParameters ? edic_.HWParameter : null;
             bool readable = (null != read && Status.OK == read.Status);
-            if (keepEdits_ && readable && null != hwParams_ && read.GetType() == hwParams_.GetType())
-                hwParams_ = read;
-            else
+            // After a failed apply the edits stay, compared with the values read now when there are.
+            bool keep = keepEdits_ && null != hwParams_ && (!readable || read.GetType() == hwParams_.GetType());
+            if (!keep)
                 BuildEditors(readable ? read : null);
+            else if (readable)
+                hwParams_ = read;
             keepEdits_ = false;
             if (null == read)
                 presentDeviceInformation("This device has no hardware parameters to set.", false);
