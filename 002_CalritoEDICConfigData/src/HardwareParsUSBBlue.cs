@@ -143,11 +143,6 @@ namespace Calrito.EDIC.ConfigData {
         protected Calrito.EDIC.ConfigIF.edicconf7.EdicHardwarePars_USBBLUE hwParams_ = new Calrito.EDIC.ConfigIF.edicconf7.EdicHardwarePars_USBBLUE();
 
         /// <summary>
-        /// CTL specific reconnect time
-        /// </summary>
-        public readonly uint ReconnectIntermediateTime = 10;
-
-        /// <summary>
         /// Max allowed device name length initialized with a edic type 
         /// specific value.
         /// </summary>
@@ -174,7 +169,7 @@ namespace Calrito.EDIC.ConfigData {
         /// <summary>
         /// ctor
         /// </summary>
-        public HardwareParsUSBBlue() {
+        public HardwareParsUSBBlue() : base(10) { // CTL specific reconnect time
             hardwareParameterType_ = Calrito.EDIC.ConfigIF.edicconf7.HardwareParType.USBBlue;
         }
 
@@ -261,13 +256,13 @@ namespace Calrito.EDIC.ConfigData {
                 if (!CheckString(DeviceName, MaxNameLength)) {
                     error = true;
                     this.ErrorLog += System.Environment.NewLine
-                        + @"Invalid DeviceName longer than allowed " + MaxNameLength + @" characters: '" + DeviceName + @"'";
+                        + @"Invalid DeviceName longer than allowed " + MaxNameLength + @" characters: '" + PIN + @"'";
                 }
 
                 if (!CheckString(PIN, MaxPINLength)) {
                     error = true;
                     this.ErrorLog += System.Environment.NewLine
-                        + @"Invalid Passkey longer than allowed " + MaxPINLength + @" characters: '" + DeviceName + @"'";
+                        + @"Invalid Passkey longer than allowed " + MaxPINLength + @" characters: '" + PIN + @"'";
                 }
 
 

@@ -61,6 +61,13 @@ namespace Calrito.EDIC.ConfigData
         /// </summary>
         public HardwareParameter()
         { }
+        /// <summary>
+        /// Constructor for a device that needs the given time in seconds to reconnect.
+        /// </summary>
+        protected HardwareParameter(UInt32 ReconnectIntermediateTime)
+        {
+            this.ReconnectIntermediateTime = ReconnectIntermediateTime;
+        }
         #endregion
 
         #region delegates

@@ -53,12 +53,14 @@ namespace Calrito.EDIC.Tests
                 Assert.Equal(Status.OK, pars.Status);
                 Assert.Equal(30, pars.TimerBuzzer);
                 Assert.Equal("EDICblue-301", pars.DeviceName);
+                Assert.Equal(10u, blue.HWParameter.ReconnectIntermediateTime);
 
                 Assert.Equal((uint)Status.Param_Invalid, pars.SetParameters(blue, 5, 600, "Name", new string('1', 17), 4));
                 string[] errors = pars.ErrorLog.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
                 Assert.Equal(3, errors.Length);
                 Assert.StartsWith("Invalid BuzzerTime", errors[0]);
                 Assert.StartsWith("Invalid Passkey", errors[1]);
+                Assert.EndsWith("'" + new string('1', 17) + "'", errors[1]);
                 Assert.StartsWith("Invalid SecurityMode", errors[2]);
                 Assert.Equal(30, ((HardwareParsUSBBlue)blue.ReloadHWParams()).TimerBuzzer);
 
