@@ -529,14 +529,12 @@ namespace Calrito.EDIC.ConfigIF
             {
                 Device device = devices_.FirstOrDefault(d => GetEdicHardwareParType(d.Type) == HardwareParType.EWLAN2
                     && string.Equals(d.NetAddress, Pars.szTarget, StringComparison.OrdinalIgnoreCase));
-                if (device == null || !RemoveConflicting(device, HostConType.EDIC_CON_NET_IP, c => c.Target == Pars.szTarget, RemoveConflicts))
+                if (device == null)
                     return Status.FunctionFailed;
-                Connection con = device.Con(HostConType.EDIC_CON_NET_IP);
-                con.Installed = true;
-                con.Target = Pars.szTarget;
-                con.IsName = Pars.isName;
-                device.Active = HostConType.EDIC_CON_NET_IP;
-                return Status.OK;
+                Status status = ChangeEdicNetIPHostCon(device.Type, device.Serial, Pars, RemoveConflicts);
+                if (status == Status.OK)
+                    device.Active = HostConType.EDIC_CON_NET_IP;
+                return status;
             }
         }
 
