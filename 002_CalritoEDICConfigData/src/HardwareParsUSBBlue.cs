@@ -256,7 +256,7 @@ namespace Calrito.EDIC.ConfigData {
                 if (!CheckString(DeviceName, MaxNameLength)) {
                     error = true;
                     this.ErrorLog += System.Environment.NewLine
-                        + @"Invalid DeviceName longer than allowed " + MaxNameLength + @" characters: '" + PIN + @"'";
+                        + @"Invalid DeviceName longer than allowed " + MaxNameLength + @" characters: '" + DeviceName + @"'";
                 }
 
                 if (!CheckString(PIN, MaxPINLength)) {

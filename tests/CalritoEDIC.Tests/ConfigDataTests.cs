@@ -55,13 +55,16 @@ namespace Calrito.EDIC.Tests
                 Assert.Equal("EDICblue-301", pars.DeviceName);
                 Assert.Equal(10u, blue.HWParameter.ReconnectIntermediateTime);
 
-                Assert.Equal((uint)Status.Param_Invalid, pars.SetParameters(blue, 5, 600, "Name", new string('1', 17), 4));
+                string longName = new string('N', (int)HardwareParsUSBBlue.MaxNameLength + 1);
+                Assert.Equal((uint)Status.Param_Invalid, pars.SetParameters(blue, 5, 600, longName, new string('1', 17), 4));
                 string[] errors = pars.ErrorLog.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
-                Assert.Equal(3, errors.Length);
+                Assert.Equal(4, errors.Length);
                 Assert.StartsWith("Invalid BuzzerTime", errors[0]);
-                Assert.StartsWith("Invalid Passkey", errors[1]);
-                Assert.EndsWith("'" + new string('1', 17) + "'", errors[1]);
-                Assert.StartsWith("Invalid SecurityMode", errors[2]);
+                Assert.StartsWith("Invalid DeviceName", errors[1]);
+                Assert.EndsWith("'" + longName + "'", errors[1]);
+                Assert.StartsWith("Invalid Passkey", errors[2]);
+                Assert.EndsWith("'" + new string('1', 17) + "'", errors[2]);
+                Assert.StartsWith("Invalid SecurityMode", errors[3]);
                 Assert.Equal(30, ((HardwareParsUSBBlue)blue.ReloadHWParams()).TimerBuzzer);
 
                 Assert.Equal((uint)Status.OK, pars.SetParameters(blue, 0, 1200, "Bench", "1234", 131));
