@@ -161,10 +161,11 @@ namespace Calrito.EDIC.ConfigData {
 
 		/// <summary>
 		/// edicconf7 state is static and shared, so ending it here also ends it for every other
-		/// ConfigurationData instance.
+		/// ConfigurationData instance. Only an explicit Dispose ends it, never the finalizer of an
+		/// instance that was left undisposed.
 		/// </summary>
 		private void Dispose(bool disposing) {
-			if (edicconf7.IsInitialized) {
+			if (disposing && edicconf7.IsInitialized) {
 				End();
 			}
 		}
@@ -381,8 +382,8 @@ namespace Calrito.EDIC.ConfigData {
 			bool retVal = false;
 			try {
 
-                if (!edicconf7.IsInitialized)
-                    retVal = edicconf7.Init();
+                // A library that is already initialized counts as a successful start.
+                retVal = edicconf7.IsInitialized || edicconf7.Init();
                
 					// loading edic info's need to be synchronized, otherwise thrashed driver
 					// pars might be loaded in the time span between two triggers
@@ -414,8 +415,10 @@ namespace Calrito.EDIC.ConfigData {
 				}
 			}
 			catch(DllNotFoundException ) {
+				retVal = false;
 			}
 			catch(Exception ) {
+				retVal = false;
 			}
 			return retVal;
 		}
@@ -661,12 +664,13 @@ namespace Calrito.EDIC.ConfigData {
 			edicconf7.EdicDriverPars_blue_spp DriverPars = new edicconf7.EdicDriverPars_blue_spp();
 			try {
 				DriverPars = edicconf7.GetEdicDriverPars_blue_spp(EdicInfo, ConnectionIndex);
-				// Not installed: the port is reset along with everything else, and
+				// Not installed: the port is reset to empty along with everything else, and
 				// MainConnectionParams then reports "not installed".
 				if(DriverPars.status.Equals( 256u /*EDIC_NOT_INSTALLED*/)) {
 					edp_ = new edicconf7.EdicDriverPars_blue_spp();
 					// set status bit to non installed edic
 					edp_.status = DriverPars.status; 
+					edp_.szComPort = "";
 					isLoaded_ = true;
 					isInitialized_ = false;
 				}

@@ -82,6 +82,7 @@ namespace Calrito.EDIC.ConfigData
                     edp_ = new EdicDriverPars_net_ip();
 
                     edp_.status = edicDriverPars_net_ip.status;
+                    edp_.szTarget = "";
 
                     isLoaded_ = true;
                     isInitialized_ = false;

@@ -197,9 +197,10 @@ namespace Calrito.EDIC.ConfigData
             {
                 CheckInitialized("IsBluetoothConnected");
 
-                // ActiveHostConnection is null when no connection is active, so this throws
-                // NullReferenceException in that case.
-                return HostConType.EDIC_CON_BLUE_SPP == ActiveHostConnection.ConnectionType;
+                // ActiveHostConnection is null when no connection is active, and then the EDIC is
+                // not Bluetooth connected.
+                HostConnection activeHostConnection = ActiveHostConnection;
+                return null != activeHostConnection && HostConType.EDIC_CON_BLUE_SPP == activeHostConnection.ConnectionType;
             }
         }
 
@@ -298,10 +299,9 @@ namespace Calrito.EDIC.ConfigData
         /// </remarks>
         public Status AddNetIPConnection()
         {
-            // Only a device whose already-loaded hardware parameters are of the EWLAN kind
-            // qualifies; if HWParameter was never read or was cleared, this throws even for a WLAN
-            // device.
-            HardwareParsEWLAN hwParams = hwParam_ as HardwareParsEWLAN;
+            // Only a device whose hardware parameters are of the EWLAN kind qualifies; they are
+            // read here if they were never read or were cleared.
+            HardwareParsEWLAN hwParams = HWParameter as HardwareParsEWLAN;
 
             if (null == hwParams)
                 throw new InvalidOperationException(

@@ -229,8 +229,9 @@ namespace Calrito.EDIC.ConfigData
                                         try {
                                             // Stops at the first connection of the same type; if
                                             // Initialize throws, the search goes on with the next
-                                            // index.
-                                            this.Initialize(EdicInfo, ConnIndex, this.parentEdic_);
+                                            // index. A load that fails without throwing fails the
+                                            // reload too.
+                                            Success &= this.Initialize(EdicInfo, ConnIndex, this.parentEdic_);
                                             /* found, no longer need to look for this */
                                             break;
                                         }

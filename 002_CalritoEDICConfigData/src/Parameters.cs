@@ -407,6 +407,7 @@ namespace Calrito.EDIC.ConfigData
         public HardwareParsEWLAN(HardwareParsEWLAN Original)
         {
             InstanceCounter += 1;
+            hardwareParameterType_ = edicconf7.HardwareParType.EWLAN2;
 
             // hwParams_ is assigned directly, not rebuilt, while the address arrays are copied
             // element by element so that the two objects do not share them.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Calrito.EDIC.ConfigData;
 using Calrito.EDIC.ConfigIF;
 using Xunit;
@@ -27,8 +28,25 @@ namespace Calrito.EDIC.Tests
                 Assert.Equal(new[] { "Bluetooth - not configured", "USB" },
                     config.Edic(100200304).HostConnections.Select(h => h.ToString()));
                 Assert.Null(config.Edic(100200304).ActiveHostConnection);
+                Assert.False(config.Edic(100200304).IsBluetoothConnected);
+                Assert.Equal("", config.Edic(100200304).HostConnections[0].GetParamValue(1));
                 Assert.Equal("7.2.0.0", ConfigurationData.EdicDriverPackageVersion);
+
+                // Another instance left undisposed doesn't end the shared driver when it is
+                // collected, and loading again while the driver runs succeeds.
+                Abandon();
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.True(edicconf7.IsInitialized);
+                Assert.True(config.Initialize());
+                Assert.Equal(4, config.EDICs.Count);
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static void Abandon()
+        {
+            new ConfigurationData();
         }
 
         [Fact]
@@ -126,6 +144,7 @@ namespace Calrito.EDIC.Tests
                 Assert.Equal(45u, again.BufferTime);
                 Assert.True(again.PINIsHex);
                 Assert.Equal(0, again.CompareTo(new HardwareParsEWLAN(again)));
+                Assert.Equal(HardwareParType.EWLAN2, new HardwareParsEWLAN(again).HardwareParameterType);
             }
         }
 
