@@ -130,10 +130,10 @@ namespace Calrito.EDIC.ConfigData
                                     {
 
                                         String KeyName = "show";
-                                        // GetValueKind throws IOException when the "show" value is
-                                        // missing; the catch below then aborts the whole scan, not
-                                        // just this product.
-                                        if (ProductVersionKey.GetValueKind(KeyName).Equals(RegistryValueKind.DWord))
+                                        // A version key without the "show" value is not shown, as
+                                        // GetValueKind would throw IOException for it and abort the scan.
+                                        if (null != ProductVersionKey.GetValue(KeyName)
+                                            && ProductVersionKey.GetValueKind(KeyName).Equals(RegistryValueKind.DWord))
                                         {
                                             Object Content = ProductVersionKey.GetValue("show", 0);
 
