@@ -27,9 +27,10 @@ namespace Calrito.EDIC.ConfigData
         protected void OnHardwareParametersLoaded(Object sender, EventArgs e)
         {
             // The sender argument is ignored; subscribers always receive this loader as sender and
-            // a fresh EventArgs.
+            // the worker's RunWorkerCompletedEventArgs: Result is true only when the parameters
+            // were read, and Error holds what ended the worker.
             if (HardwareParametersLoaded != null)
-                HardwareParametersLoaded(this, new EventArgs());
+                HardwareParametersLoaded(this, e);
         }
         #endregion
 
@@ -250,7 +251,7 @@ namespace Calrito.EDIC.ConfigData
             {
                 done_ = true;
             }
-            OnHardwareParametersLoaded(sender, new EventArgs());
+            OnHardwareParametersLoaded(sender, e);
         }
         /// <summary>
         /// Background process polling until no other instance ahead in the queue is reading out parameters.
@@ -298,11 +299,11 @@ namespace Calrito.EDIC.ConfigData
                 {
                     StartWork = false;
                     // A failed EWLAN readout throws ErrorGettingHardwareParametersException; it is
-                    // swallowed so the worker still ends and reports 100. Other exceptions reach
-                    // RunWorkerCompleted as e.Error.
+                    // swallowed so the worker still ends, without a result, and reports 100. Other
+                    // exceptions reach RunWorkerCompleted as e.Error.
                     try
                     {
-                        HandleParameterLoading();
+                        e.Result = HandleParameterLoading();
                     }
                     catch (ErrorGettingHardwareParametersException)
                     {

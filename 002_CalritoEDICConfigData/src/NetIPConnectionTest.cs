@@ -8,9 +8,9 @@ namespace Calrito.EDIC.ConfigData
     {
         /// <summary>
         /// processed results of the ping, will be available during the test
-        /// can be used to be displayed on the dialog
+        /// can be used to be displayed on the dialog; safe to read while the background thread adds to it
         /// </summary>
-        public System.Collections.Generic.Queue<string> Results = new System.Collections.Generic.Queue<string>();
+        public System.Collections.Concurrent.ConcurrentQueue<string> Results = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
         /// <summary>
         /// IP address to test
@@ -118,6 +118,7 @@ namespace Calrito.EDIC.ConfigData
                         }
                         catch (System.Net.Sockets.SocketException e) {
                             Results.Enqueue(string.Format(@"DNS Error: {0}",e.Message));
+                            ping.Dispose();
                             // A DNS failure ends the test without the statistics summary and
                             // without reporting progress 80.
                             return false;
@@ -130,6 +131,7 @@ namespace Calrito.EDIC.ConfigData
                     Results.Enqueue(@"Error while sending ping");
                     Results.Enqueue(e.Message);
                     ReportProgress(80);
+                    ping.Dispose();
                     // Any send error ends the test at once; the statistics for earlier tries are
                     // not queued.
                     return false;
@@ -205,6 +207,7 @@ namespace Calrito.EDIC.ConfigData
             }
 
             ReportProgress(80);
+            ping.Dispose();
             return true;
         }
     }
