@@ -80,10 +80,10 @@ namespace Calrito.EDIC.ConfigMan
             addWizzard_.Dispose();
             addWizzard_ = null;
           }
+          // Only the explicit path ends the configuration data; the finalizer touches no other
+          // object, and the field is null when the constructor threw.
+          ConfigurationData.Dispose();
         }
-        // This runs on both the explicit and the finalizer path. The disposed_ flag makes sure it
-        // runs only once.
-        ConfigurationData.Dispose();
         disposed_ = true;
       }
     }
