@@ -277,7 +277,7 @@ namespace Calrito.EDIC.ConfigData {
 
 		static public bool CheckForBluetoothDevice(ref edicconf7.BtEdicInfo BtIdent) {
 			// Reset first so a status of 1 left over from the caller cannot report a match.
-			BtIdent.status = 0xffffffff;
+			BtIdent.status = UInt32.MaxValue;
 
 			uint I = 0;
 			// Uses a fresh Bluetooth search through BtEdics.
@@ -643,7 +643,7 @@ namespace Calrito.EDIC.ConfigData {
 		public DriverParsBluetoothSPP() {
 			// initialize driver parameter
 			// part of base class
-			edp_.status = 0xffffffff;
+			edp_.status = UInt32.MaxValue;
 			edp_.szComPort = "";
 
 			// specialized class

@@ -62,9 +62,9 @@ namespace Calrito.EDIC.ConfigData
 
         public virtual Status Status
         {
-            // All bits set marks a status that was never loaded; the derived constructors start
-            // their structures with the same status value.
-            get { return unchecked((Status)UInt32.MaxValue); }
+            // Unknown marks a status that was never loaded; the derived constructors start their
+            // structures with the same value, all bits set.
+            get { return Status.Unknown; }
         }
 
         public string ConnectionName

@@ -53,9 +53,8 @@ namespace Calrito.EDIC.ConfigData {
         /// </summary>
         public ushort TimerBuzzerMax {
             get {
-                // Equal to ushort.MaxValue, so the upper bound check can never reject a ushort
-                // timer value.
-                return 65535;
+                // The upper bound check can never reject a ushort timer value.
+                return ushort.MaxValue;
             }
         }
 
@@ -85,7 +84,7 @@ namespace Calrito.EDIC.ConfigData {
         /// </summary>
         public ushort TimerPowerOffMax {
             get {
-                return 65535;
+                return ushort.MaxValue;
             }
         }
 
@@ -184,7 +183,7 @@ namespace Calrito.EDIC.ConfigData {
                 case Calrito.EDIC.ConfigIF.edicconf7.EdicType.CTL2000:
                     // Pads the serial number with leading zeros to at least nine digits, e.g. 4711
                     // gives "000004711"; a serial with more digits keeps all of them.
-                    pin = SerialNumber.ToString("D" + 9);
+                    pin = SerialNumber.ToString("D" + EDIC.SERIAL_NUMBER_LENGTH);
                     break;
             }
 

@@ -268,7 +268,7 @@ namespace Calrito.EDIC.ConfigData
             // In any other state nothing is removed and OK is still returned, so OK does not prove
             // a removal.
             if (IsInitialized && this.IsManuallyHandled) {
-                return (Calrito.EDIC.ConfigIF.edicconf7.Status)Calrito.EDIC.ConfigIF.edicconf7.RemoveEdicHostCon(parentEdic_.Type, parentEdic_.SerialNumber, this.ConnectionType);
+                return Calrito.EDIC.ConfigIF.edicconf7.RemoveEdicHostCon(parentEdic_.Type, parentEdic_.SerialNumber, this.ConnectionType);
             }
             return Calrito.EDIC.ConfigIF.edicconf7.Status.OK;
         }

@@ -195,7 +195,7 @@ namespace Calrito.EDIC.ConfigData
             // nTries counts only tries actually started, so a cancel shows fewer sent packets;
             // loss uses integer division, e.g. 1 lost of 3 gives 33%.
             Results.Enqueue(string.Format("Packets: Sent = {0},  Received = {1}, Lost = {2} <{3}% loss>,",
-                nTries, replyCount,nTries - replyCount, (0 < nTries) ? System.Convert.ToInt32( ((nTries-replyCount) * 100) /nTries) : 0));
+                nTries, replyCount,nTries - replyCount, (0 < nTries) ? ((nTries-replyCount) * 100) /nTries : 0));
             Results.Enqueue(@"Approximate round trip times in milli-seconds:");
             if (0 < roundtripTimes.Count) {
                 // replyCount equals roundtripTimes.Count here, so the divisor is never zero; the

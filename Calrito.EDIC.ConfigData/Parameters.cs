@@ -42,9 +42,9 @@ namespace Calrito.EDIC.ConfigData
         /// </summary>
         virtual public edicconf7.Status Status
         {
-            // The base class has no status from a device, so it reports -1, which never equals
-            // ERC_SUCCESS.
-            get { return unchecked((edicconf7.Status)(-1)); }
+            // The base class has no status from a device, so it reports Unknown, which never
+            // equals ERC_SUCCESS.
+            get { return edicconf7.Status.Unknown; }
         }
         /// <summary>
         /// The actual hardware parameter type (used for static code selection)
@@ -526,13 +526,13 @@ namespace Calrito.EDIC.ConfigData
 
             if (System.Enum.IsDefined(typeof(edicconf7.Status), hwParams_.status))
             {
-                // Unknown status codes map to -1 so the property never holds an undefined enum
-                // value silently.
+                // Undefined status codes map to Unknown so the property never holds an undefined
+                // enum value silently.
                 Status_ = (edicconf7.Status)System.Enum.ToObject(typeof(edicconf7.Status), hwParams_.status);
             }
             else
             {
-                Status_ = unchecked((edicconf7.Status)(-1));
+                Status_ = edicconf7.Status.Unknown;
             }
             //
             // just go ahead if we are in working state...

@@ -128,8 +128,8 @@ namespace Calrito.EDIC.ConfigMan
       newPictRect.Width = (int)(imgInfo.BaseRectangle.Width * ratio);
       newPictRect.Height = (int)(imgInfo.BaseRectangle.Height * ratio);
       Point newPictCenter = GetCenter(imgInfo.BaseRectangle);
-      int newLeft = (int)(newPictCenter.X - (newPictRect.Width / (float)2));
-      int newTop = (int)(newPictCenter.Y - (newPictRect.Height / (float)2));
+      int newLeft = (int)(newPictCenter.X - (newPictRect.Width / 2F));
+      int newTop = (int)(newPictCenter.Y - (newPictRect.Height / 2F));
       newPictRect.Location = new Point(newLeft,newTop);
       return newPictRect;
     }
@@ -140,8 +140,8 @@ namespace Calrito.EDIC.ConfigMan
       newPictRect.Width = (int)(this.BaseRectangle.Width * ratio);
       newPictRect.Height = (int)(this.BaseRectangle.Height * ratio);
       Point newPictCenter = GetCenter(this.BaseRectangle);
-      int newLeft = (int)(newPictCenter.X - (newPictRect.Width / (float)2));
-      int newTop = (int)(newPictCenter.Y - (newPictRect.Height / (float)2));
+      int newLeft = (int)(newPictCenter.X - (newPictRect.Width / 2F));
+      int newTop = (int)(newPictCenter.Y - (newPictRect.Height / 2F));
       newPictRect.Location = new Point(newLeft, newTop);
       return newPictRect;
     }
@@ -160,7 +160,7 @@ namespace Calrito.EDIC.ConfigMan
           Color c = b.GetPixel(j, i);
           if (c.A != 0)
           {
-            int grayscale = (int)((c.R + c.G + c.B) / 3);
+            int grayscale = (c.R + c.G + c.B) / 3;
             b.SetPixel(j, i, Color.FromArgb(grayscale, grayscale, grayscale));
           }
         }

@@ -265,12 +265,10 @@ namespace Calrito.EDIC.ConfigMan
         protected void PresentInformation() {
             this.Text = dataController_.WindowTitle + " - " + dataController_.DriverInformation;
             VerticalLayoutSc.Panel2.Refresh();
-            // The cast gives the null the EDIC type, so any != operator defined on EDIC is the one
-            // used.
-            if ((ConfigData.EDIC)null != dataController_.SelectedEdic)
+            if (null != dataController_.SelectedEdic)
                 PresentSelectedDeviceType(dataController_.SelectedEdic.Type);
             else
-                PresentSelectedDeviceType(0);
+                PresentSelectedDeviceType(EdicType.EDIC_NONE);
             DialogInformationLbl.Text = dataController_.DialogInformation;
             // EdicListCtl is passed as the sender of the title change.
             dataController_.OnDeviceTitleChange(EdicListCtl, new EventArgs()); // inform data controller about changed device title
@@ -351,7 +349,7 @@ namespace Calrito.EDIC.ConfigMan
                 // Clicking an image toggles the selection only in debug mode. A second click on
                 // the highlighted image clears it.
                 if (((sender as Control).Tag as ImageInformation).Active)
-                    PresentSelectedDeviceType(0);
+                    PresentSelectedDeviceType(EdicType.EDIC_NONE);
                 else
                     PresentSelectedDeviceType(((sender as Control).Tag as ImageInformation).EdicType);
             }
