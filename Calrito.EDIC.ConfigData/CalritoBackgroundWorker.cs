@@ -242,14 +242,10 @@ namespace Calrito.EDIC.ConfigData
 		{
 			get
 			{
-				bool canceled;
-
 				lock (LockObj)
 				{
-					canceled = canceled_;
+					return canceled_;
 				}
-
-				return canceled;
 			}
 		}
 
@@ -260,14 +256,10 @@ namespace Calrito.EDIC.ConfigData
 		{
 			get
 			{
-				bool done;
-
 				lock (LockObj)
 				{
-					done = done_;
+					return done_;
 				}
-
-				return done;
 			}
 		}
 

@@ -206,8 +206,7 @@ namespace Calrito.EDIC.ConfigData {
 			NewBtParams.status = 1;
 			NewBtParams.szComPort = ComPort;
 
-			Status Result = edicconf7.AddEdicBluetoothHostCon(NewBtParams, RemoveConflicts);
-			return Result;
+			return edicconf7.AddEdicBluetoothHostCon(NewBtParams, RemoveConflicts);
 		}
 
 
@@ -233,8 +232,7 @@ namespace Calrito.EDIC.ConfigData {
 			string PIN, 
 			bool RemoveConflictingEdics) {
 
-			Status Result = edicconf7.AddEdicBluetoothHostCon_BTAPI(SerialNumber, BluetoothDeviceName, PIN, 0, RemoveConflictingEdics);
-			return Result;
+			return edicconf7.AddEdicBluetoothHostCon_BTAPI(SerialNumber, BluetoothDeviceName, PIN, 0, RemoveConflictingEdics);
 		}
 
 
@@ -309,15 +307,13 @@ namespace Calrito.EDIC.ConfigData {
 		/// <param name="contextHandle"></param>
 		/// <returns></returns>
 		static public uint Continue(uint contextHandle) {
-			UInt32 RetCode = edicconf7.Continue(contextHandle);
-			return RetCode;
+			return edicconf7.Continue(contextHandle);
 		}
 
 		public EDIC FindConflictingHostConnection(edicconf7.EdicType EdicType, uint SerialNumber, string ComPort) {
 
 			// Builds an EDIC from the arguments alone; no configuration is searched.
-			EDIC Result = new EDIC(EdicType, SerialNumber, new edicconf7.EdicDriverPars_blue_spp( ComPort));
-			return Result;
+			return new EDIC(EdicType, SerialNumber, new edicconf7.EdicDriverPars_blue_spp( ComPort));
 		}
 
 		/// <summary>
@@ -327,16 +323,12 @@ namespace Calrito.EDIC.ConfigData {
 		/// <returns></returns>
 		static public edicconf7.Status GetContinueStatus(uint contextHandle) {
 
-			edicconf7.Status RetCode = edicconf7.GetContinueStatus(contextHandle);
-			return RetCode;
+			return edicconf7.GetContinueStatus(contextHandle);
 		}
 
 		static public edicconf7.HardwareParType GetEdicHardwareParameterType(edicconf7.EdicType EdicType) {
 
-			edicconf7.HardwareParType Hpt =
-				edicconf7.GetEdicHardwareParType(EdicType);
-
-			return Hpt;
+			return edicconf7.GetEdicHardwareParType(EdicType);
 		}
 
 		static public UInt32 GetSerialNumberBehindBluetoothConnection(string ComPort) {
@@ -361,9 +353,7 @@ namespace Calrito.EDIC.ConfigData {
 			HostConType HostConnectionType ) {
 
 			// Uses only the type and serial number of the given EDIC, plus the connection type.
-			Status RetCode = edicconf7.RemoveEdicHostCon(Edic.Type, Edic.SerialNumber, HostConnectionType );
-
-			return RetCode;
+			return edicconf7.RemoveEdicHostCon(Edic.Type, Edic.SerialNumber, HostConnectionType );
 		}
 
 		#endregion public non-static methods
@@ -569,14 +559,9 @@ namespace Calrito.EDIC.ConfigData {
 
 
 		public override uint GetValueCount() {
-			System.Reflection.FieldInfo[] fields;
-
 			// Counts the public fields of the parameter struct. GetValue indexes the same
 			// GetFields result, so valid indices run from 0 to count minus 1.
-			Type t = this.edp_.GetType();
-			fields = t.GetFields();
-			
-			return (UInt32)fields.Length;
+			return (UInt32)this.edp_.GetType().GetFields().Length;
 		}
 
 		public override string GetValue(uint Index) {
@@ -687,11 +672,7 @@ namespace Calrito.EDIC.ConfigData {
 
 
 		public override uint GetValueCount() {
-			System.Reflection.FieldInfo[] fields;
-
-			Type t = this.edp_.GetType();
-			fields = t.GetFields();
-			return (uint)fields.Length;
+			return (uint)this.edp_.GetType().GetFields().Length;
 		}
 
 		public override string GetValue(uint Index) {
@@ -782,11 +763,7 @@ namespace Calrito.EDIC.ConfigData {
 
 		// implement interface
 		public override uint GetValueCount() {
-			System.Reflection.FieldInfo[] fields;
-
-			Type t = this.edp_.GetType();
-			fields = t.GetFields();
-			return (UInt32)fields.Length;
+			return (UInt32)this.edp_.GetType().GetFields().Length;
 		}
 
 		// implement interface

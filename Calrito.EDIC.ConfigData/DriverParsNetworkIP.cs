@@ -98,18 +98,14 @@ namespace Calrito.EDIC.ConfigData
         {
             // The value count is the number of public fields of the structure, and GetValue reads
             // them by that same index, so both follow the field order reflection returns.
-            FieldInfo[] fields = edp_.GetType().GetFields();
-
-            return (uint)fields.Length;
+            return (uint)edp_.GetType().GetFields().Length;
         }
 
         public override string GetValue(uint Index)
         {
             // An index at or past GetValueCount throws IndexOutOfRangeException; a null field
             // throws NullReferenceException.
-            string value = edp_.GetType().GetFields()[Index].GetValue(edp_).ToString();
-
-            return value;
+            return edp_.GetType().GetFields()[Index].GetValue(edp_).ToString();
         }
 
         public override Status Status

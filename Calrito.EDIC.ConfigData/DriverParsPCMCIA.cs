@@ -95,16 +95,12 @@ namespace Calrito.EDIC.ConfigData
         {
             // Reflection sets both the count and the index order used by GetValue, which throws on
             // an index out of range.
-            FieldInfo[] fields = edp_.GetType().GetFields();
-
-            return (uint)fields.Length; 
+            return (uint)edp_.GetType().GetFields().Length; 
         }
 
         public override string GetValue(uint Index)
         {
-            string value = edp_.GetType().GetFields()[Index].GetValue(edp_).ToString();
-
-            return value;
+            return edp_.GetType().GetFields()[Index].GetValue(edp_).ToString();
         }
 
         public override Status Status

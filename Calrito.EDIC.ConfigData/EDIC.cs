@@ -437,9 +437,7 @@ namespace Calrito.EDIC.ConfigData
         {
             if (false == isInitialized_)
             {
-                string message = Context + ": This EDIC instance is not yet initialized.";
-
-                throw new InvalidOperationException(message);
+                throw new InvalidOperationException(Context + ": This EDIC instance is not yet initialized.");
             }
         }
 

@@ -87,12 +87,10 @@ namespace Calrito.EDIC.ConfigData
             {
                 // Reads the flag under LockObj so that the worker thread and the UI thread see a
                 // consistent value.
-                bool tRet;
                 lock (LockObj)
                 {
-                    tRet = canceled_;
+                    return canceled_;
                 }
-                return tRet;
             }
         }
         /// <summary>
@@ -104,12 +102,10 @@ namespace Calrito.EDIC.ConfigData
             {
                 // Read under LockObj because done_ is set on the worker thread and by the
                 // completion handler.
-                bool tRet;
                 lock (LockObj)
                 {
-                    tRet = done_;
+                    return done_;
                 }
-                return tRet;
             }
         }
         #endregion

@@ -616,7 +616,6 @@ namespace Calrito.EDIC.ConfigData
 
         override public UInt32 SetParameters()
         {
-            UInt32 Result = 0;
             // The status field is forced to success before sending, whatever was read.
             this.hwParams_.status = (UInt32)edicconf7.Status.ERC_SUCCESS;
 
@@ -656,8 +655,7 @@ namespace Calrito.EDIC.ConfigData
             this.hwParams_.pin = this.PIN_;
             // The device is addressed by the type and serial from Initialize or the copy
             // constructor; on a fresh instance both are 0.
-            Result = edicconf7.SetEdicHardwarePars_EWLAN(this.EdicType_, this.SerialNumber_, this.hwParams_);
-            return Result;
+            return edicconf7.SetEdicHardwarePars_EWLAN(this.EdicType_, this.SerialNumber_, this.hwParams_);
         }
         #endregion
 
@@ -706,8 +704,7 @@ namespace Calrito.EDIC.ConfigData
         private UInt32 GetIpAddressValue(byte[] IPv4Address)
         {
             // Inverse of SetIpAddress. Example: bytes 192, 168, 1, 1 give 0x0101A8C0.
-            UInt32 ipAddressValue = (((UInt32)IPv4Address[3]) << 24) + (((UInt32)IPv4Address[2]) << 16) + (((UInt32)IPv4Address[1]) << 8) + IPv4Address[0];
-            return ipAddressValue;
+            return (((UInt32)IPv4Address[3]) << 24) + (((UInt32)IPv4Address[2]) << 16) + (((UInt32)IPv4Address[1]) << 8) + IPv4Address[0];
         }
 
         #endregion

@@ -13,15 +13,11 @@ namespace Calrito.EDIC.ConfigData
         internal static string StringToHexString(String Input)
         {
             StringBuilder Sb = new StringBuilder();
-            char tempChar;
-            Byte tempByte;
             foreach (char Chr in Input)
             {
-                tempChar = Chr;
                 // Convert.ToByte throws OverflowException for characters above 255. "{0,2:X}" pads
                 // with a space, not a zero, so byte 0x0A becomes " A".
-                tempByte = Convert.ToByte(tempChar);
-                Sb.AppendFormat("{0,2:X}", tempByte);
+                Sb.AppendFormat("{0,2:X}", Convert.ToByte(Chr));
             }
 
 

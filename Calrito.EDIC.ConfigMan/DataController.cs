@@ -40,10 +40,9 @@ namespace Calrito.EDIC.ConfigMan
 
     public DataController()
     {
-      string packageString = GetDriverPackageVersion();
       // The version is appended once here, so DriverInformation keeps the same text for the life
       // of this object.
-      driverPackage_ += packageString;
+      driverPackage_ += GetDriverPackageVersion();
       ConfigurationData = new ConfigurationData();
     }
 
@@ -291,8 +290,7 @@ namespace Calrito.EDIC.ConfigMan
       {
         case BaseCtl.ActionType.AddDevice:
           // Requests from the controls always start the Bluetooth wizard.
-          HostConType conType = HostConType.ConTypeBlueT;
-          AddNewEdic(e.Edic, conType);
+          AddNewEdic(e.Edic, HostConType.ConTypeBlueT);
           Manager.RefreshData();
           break;
 

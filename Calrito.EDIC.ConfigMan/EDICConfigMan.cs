@@ -89,7 +89,7 @@ namespace Calrito.EDIC.ConfigMan
                     deviceImagesToRemove.Add(pic);
                 }
                 else {
-                    (pic.Tag as ImageInformation).BaseRectangle = new Rectangle(pic.Location, pic.Size);
+                    info.BaseRectangle = new Rectangle(pic.Location, pic.Size);
                 }
             }
             // Removal runs in a second loop because deviceImages_ cannot change while it is being
