@@ -116,26 +116,26 @@ namespace Calrito.EDIC.ConfigData
                         using (RegistryKey ProductBaseKey = optionsBaseKey_.OpenSubKey(ProductName, false))
                         {
                             //
-                            // each version of the product...
+                            // each device type of the product...
                             //
-                            String[] ProductVersions = ProductBaseKey.GetSubKeyNames();
-                            foreach (String ProductVersion in ProductVersions)
+                            String[] DeviceTypeNames = ProductBaseKey.GetSubKeyNames();
+                            foreach (String DeviceTypeName in DeviceTypeNames)
                             {
-                                // Version subkeys whose names are not EdicType member names are
+                                // Subkeys whose names are not EdicType member names are
                                 // ignored.
-                                if (AvailableDeviceTypes.ContainsKey(ProductVersion))
+                                if (AvailableDeviceTypes.ContainsKey(DeviceTypeName))
                                 {
 
-                                    using (RegistryKey ProductVersionKey = ProductBaseKey.OpenSubKey(ProductVersion, false))
+                                    using (RegistryKey DeviceTypeKey = ProductBaseKey.OpenSubKey(DeviceTypeName, false))
                                     {
 
                                         String KeyName = "show";
-                                        // A version key without the "show" value is not shown, as
+                                        // A device type key without the "show" value is not shown, as
                                         // GetValueKind would throw IOException for it and abort the scan.
-                                        if (null != ProductVersionKey.GetValue(KeyName)
-                                            && ProductVersionKey.GetValueKind(KeyName).Equals(RegistryValueKind.DWord))
+                                        if (null != DeviceTypeKey.GetValue(KeyName)
+                                            && DeviceTypeKey.GetValueKind(KeyName).Equals(RegistryValueKind.DWord))
                                         {
-                                            Object Content = ProductVersionKey.GetValue("show", 0);
+                                            Object Content = DeviceTypeKey.GetValue(KeyName, 0);
 
                                             // Any DWORD value greater than 0 shows the device; 0
                                             // or a negative value as Int32 hides it.
@@ -143,16 +143,16 @@ namespace Calrito.EDIC.ConfigData
                                             {
                                                 // The same device type may appear under several
                                                 // products; it is added only once.
-                                                if (false == supportedDevices_.Contains(AvailableDeviceTypes[ProductVersion]))
+                                                if (false == supportedDevices_.Contains(AvailableDeviceTypes[DeviceTypeName]))
                                                 {
                                                     
-                                                    supportedDevices_.Add(AvailableDeviceTypes[ProductVersion]);
+                                                    supportedDevices_.Add(AvailableDeviceTypes[DeviceTypeName]);
 
                                                 }
                                             }
                                         }
 
-                                        ProductVersionKey.Close();
+                                        DeviceTypeKey.Close();
 
                                     }
 
