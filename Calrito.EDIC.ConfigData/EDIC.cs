@@ -335,10 +335,10 @@ namespace Calrito.EDIC.ConfigData
                         if (false == hostConn.ReloadData())
                             break;
 
-                        foreach (HostConnection hostConns in hostConns_)
+                        foreach (HostConnection otherHostConn in hostConns_)
 						{
-							if (HostConType.EDIC_CON_NET_IP != hostConns.ConnectionType)
-								hostConns.ResetActiveConnectionFlag();
+							if (HostConType.EDIC_CON_NET_IP != otherHostConn.ConnectionType)
+								otherHostConn.ResetActiveConnectionFlag();
 						}
 
 						break;
@@ -397,10 +397,10 @@ namespace Calrito.EDIC.ConfigData
 
                             if (0 == edic.CompareTo(this))
                             {
-                                HostConnection hostCon_ = edic.ActiveHostConnection;
+                                HostConnection activeHostCon = edic.ActiveHostConnection;
 
-                                if (null != hostCon_)
-                                    return hostCon_;
+                                if (null != activeHostCon)
+                                    return activeHostCon;
 
                                 // The first matching device ends the search even without an active
                                 // connection, and then the NONE connection is returned.
@@ -562,11 +562,11 @@ namespace Calrito.EDIC.ConfigData
 
         #endregion
 
-        #region Casting operator overloads
+        #region Operator overloads
 
         public static bool operator ==(EDIC a, EDIC b)
         {
-            // ...: Test for NULL object(s)
+            // Test for NULL object(s)
             if (Object.Equals(a, null) || Object.Equals(b, null))
                 return Object.Equals(a, b);
 
@@ -577,7 +577,7 @@ namespace Calrito.EDIC.ConfigData
 
         public static bool operator !=(EDIC a, EDIC b)
         {
-            // ...: Test for NULL object(s)
+            // Test for NULL object(s)
             if (Object.Equals(a, null) || Object.Equals(b, null))
                 return !Object.Equals(a, b);
 

@@ -332,8 +332,8 @@ namespace Calrito.EDIC.ConfigData
                 return System.Object.Equals(a, b);
             }
 
-            // The parent EDICs are compared with their own == operator, which for a class without
-            // an overload means the same instance.
+            // The parent EDICs are compared with their own == operator, by type and serial
+            // number.
             return a.ConnectionType == b.ConnectionType && a.parentEdic_ == b.parentEdic_;
         }
 

@@ -723,7 +723,7 @@ namespace Calrito.EDIC.ConfigData
             Init();
         }
         /// <summary>
-        /// Defaulting the shopping list.
+        /// Fills the list with the supported security levels.
         /// </summary>
         private void Init()
         {
@@ -755,11 +755,11 @@ namespace Calrito.EDIC.ConfigData
             {
                 // Linear search; the first entry with that level wins, and null is returned for a
                 // level not in the list.
-                foreach (EDICWLANSecurityDetail ShopItem in this)
+                foreach (EDICWLANSecurityDetail SecurityDetail in this)
                 {
-                    if (ShopItem.SecurityLevel.Equals(sea))
+                    if (SecurityDetail.SecurityLevel.Equals(sea))
                     {
-                        return ShopItem;
+                        return SecurityDetail;
                     }
                 }
                 return null;
@@ -769,7 +769,7 @@ namespace Calrito.EDIC.ConfigData
     }
     #endregion
     /// <summary>
-    /// Item in the EDICWLANSecurityDetails shopping list.
+    /// Item in the EDICWLANSecurityDetails list.
     /// </summary>
     #region public class EDICWLANSecurityDetail
     public class EDICWLANSecurityDetail

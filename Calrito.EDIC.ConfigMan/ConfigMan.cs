@@ -52,7 +52,7 @@ namespace Calrito.EDIC.ConfigMan
     public Rectangle BaseRectangle;
     public EdicType EdicType;
     public static readonly float SelectRatio = 1.5f;
-    public static readonly float BackgroundRation = 0.7f;
+    public static readonly float BackgroundRatio = 0.7f;
     #endregion
 
     #region protected members

@@ -208,7 +208,7 @@ namespace Calrito.EDIC.ConfigMan
                     else {
                         pic.Image = info.GrayedImage;
                         if (this.SelectedImageWithSizedPresentationEnabled) {
-                            Rectangle pictureRectToUse = info.GetScaledRect(ImageInformation.BackgroundRation);
+                            Rectangle pictureRectToUse = info.GetScaledRect(ImageInformation.BackgroundRatio);
                             pic.Size = pictureRectToUse.Size;
                             pic.Location = pictureRectToUse.Location;
                         }
