@@ -77,14 +77,14 @@ namespace Calrito.EDIC.ConfigData {
 		public static List<edicconf7.BtEdicInfo> BtEdics {
 			get {
 				IntPtr Snapshot             = IntPtr.Zero;
-				List<edicconf7.BtEdicInfo> List = new List<edicconf7.BtEdicInfo>();
+				List<edicconf7.BtEdicInfo> FoundEdics = new List<edicconf7.BtEdicInfo>();
 				try {
 					// find Bluetooth devices
 					Snapshot = edicconf7.FindBtEdics(10000);
 					if (Snapshot.Equals(IntPtr.Zero)) {
 						// A zero handle skips the loop, and the finally block sees the zero handle
 						// and closes nothing.
-						return List;		// return empty list if nothing has been found
+						return FoundEdics;		// return empty list if nothing has been found
 					}
 					// iterate over found Bluetooth EDICs
 					uint NumEdics = edicconf7.GetNumBtEdics(Snapshot);
@@ -93,7 +93,7 @@ namespace Calrito.EDIC.ConfigData {
 						// Only entries reporting status 1 are returned; other statuses are
 						// dropped.
 						if (EdicParameter.status.Equals(1u /*BT_EDICSTATUS_AVAILABLE*/)) {
-							List.Add(EdicParameter);
+							FoundEdics.Add(EdicParameter);
 						}
 					}
 				}
@@ -103,7 +103,7 @@ namespace Calrito.EDIC.ConfigData {
 						edicconf7.CloseHBtFind(Snapshot);
 					}
 				}
-				return List;
+				return FoundEdics;
 			}
 		}
 
@@ -114,12 +114,12 @@ namespace Calrito.EDIC.ConfigData {
 		public List<edicconf7.PortInfo> COMPorts {
 			get {
 				IntPtr Snapshot			 = IntPtr.Zero;
-				List<edicconf7.PortInfo> List   = new List<edicconf7.PortInfo>();
+				List<edicconf7.PortInfo> FoundPorts = new List<edicconf7.PortInfo>();
 				try {
 					// find COM interfaces
 					Snapshot = edicconf7.FindCOMPorts();
 					if (Snapshot.Equals(IntPtr.Zero)) {
-						return List;		// return empty list if nothing has been found
+						return FoundPorts;		// return empty list if nothing has been found
 					}
 					// iterate over found COM ports
 					uint NumPorts = edicconf7.GetNumComPorts(Snapshot);
@@ -127,7 +127,7 @@ namespace Calrito.EDIC.ConfigData {
 						edicconf7.PortInfo PortParameter = edicconf7.GetComPortInfo(Snapshot, Idx);
 						// Only ports reporting status 1 are returned.
 						if (PortParameter.status.Equals(1u /*COMPORT_AVAILABLE*/)) {
-							List.Add(PortParameter);
+							FoundPorts.Add(PortParameter);
 						}
 					}
 				}
@@ -136,7 +136,7 @@ namespace Calrito.EDIC.ConfigData {
 						edicconf7.CloseHCOMPORTINFO(Snapshot);
 					}
 				}
-				return List;
+				return FoundPorts;
 			}
 		}
 
